@@ -183,8 +183,10 @@ public class JobTests
     public void ScooterRidesSteersAndIdles()
     {
         var output = new StringWriter();
+        var console = Console.Out;
         Console.SetOut(output);
         Run("1");
+        Console.SetOut(console);
         Assert.Contains("Animator Loaded", output.ToString());
         Assert.Contains("Audiosource Loaded", output.ToString());
         var audio = Get<AudioSource>("Scooter");
