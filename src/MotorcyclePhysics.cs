@@ -97,12 +97,12 @@ public class MotorcyclePhysics : MonoBehaviour
 
 		if (Input.GetKey(KeyCode.A) && startingSpeed > 0)//STEERING LEFT
 		{
-			Motorcycle.Rotate(0.0f, -0.85f, 0.0f);
+			Motorcycle.Rotate(0.0f, -0.85f, 0.0f, Space.World);
 
 			anim.SetBool("steering_right", false);
 			anim.SetBool("steering_left", true);
 
-			if (Motorcycle.rotation.z > -4.300f)
+			if (Mathf.DeltaAngle(0f, Motorcycle.eulerAngles.z) > -4.300f)
 			{
 				Motorcycle.Rotate(0.0f, 0.0f, -0.85f);
 			}
@@ -114,7 +114,7 @@ public class MotorcyclePhysics : MonoBehaviour
 
 			if (Input.GetKey(KeyCode.D) && startingSpeed > 0)
 		{
-			Motorcycle.Rotate(0.0f, 0.85f, 0.0f); //STEERING RIGHT
+			Motorcycle.Rotate(0.0f, 0.85f, 0.0f, Space.World); //STEERING RIGHT
 			anim.SetBool("steering_right", true);
 			anim.SetBool("steering_left", false);
 

@@ -210,6 +210,9 @@ public class JobTests
         Assert.Equal(stopped, scooter.position);
         Assert.InRange(audio.pitch, 0.98f, 1.001f);
         Assert.True(audio.isPlaying);
+        Run("200 W A");
+        Assert.InRange(scooter.rotation.eulerAngles.z, 354.8f, 355);
+        Assert.Equal(0, scooter.position.y, 3);
     }
 
     [Fact]

@@ -56,6 +56,7 @@ public struct Quaternion
 public static class Mathf
 {
     public static float Round(float f) => MathF.Round(f);
+    public static float DeltaAngle(float current, float target) => ((target - current) % 360 + 540) % 360 - 180;
 }
 
 public static class Random

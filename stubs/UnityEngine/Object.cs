@@ -89,9 +89,13 @@ public class Transform : Component
     public Vector3 position;
     public Quaternion rotation = Quaternion.identity;
     public Quaternion localRotation => rotation;
+    public Vector3 eulerAngles => rotation.eulerAngles;
     public Vector3 forward => rotation * Vector3.forward;
-    public void Rotate(float x, float y, float z) => rotation = rotation * Quaternion.Euler(x, y, z);
+    public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => rotation =
+        relativeTo == Space.World ? Quaternion.Euler(x, y, z) * rotation : rotation * Quaternion.Euler(x, y, z);
 }
+
+public enum Space { World, Self }
 
 public class MonoBehaviour : Component
 {
