@@ -48,7 +48,7 @@ public class GassStation : MonoBehaviour
         Destroy(go);
         go = null;
         gasTool.SetActive(false);
-        mtc.oil += 20 - mtc.oil;
+        mtc.oil = 20;
         StopCoroutine("DestroyObj");
     }
 

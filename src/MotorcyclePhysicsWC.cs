@@ -51,7 +51,7 @@ public class MotorcyclePhysicsWC : MonoBehaviour
 
     public float brakeTorque;
 
-	bool d = true;
+	bool forwardGear = true;
 	void Start()
 	{
 		audio = GetComponent<AudioSource>();
@@ -91,31 +91,31 @@ public class MotorcyclePhysicsWC : MonoBehaviour
                 oil -= Time.deltaTime / 25;
             }
 
-            transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(0, transform.rotation.eulerAngles.y + 0, 0), Time.deltaTime * 5f);
+            transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(0, transform.rotation.eulerAngles.y, 0), Time.deltaTime * 5f);
 
 
             if (Input.GetKeyDown(KeyCode.LeftControl))
 			{
-				d = false;
+				forwardGear = false;
 				BackWheel.motorTorque = 0;
 			}
             if (Input.GetKeyDown(KeyCode.LeftShift))
             {
-                d = true;
+                forwardGear = true;
                 BackWheel.motorTorque = 0;
             }
 
-            if (d == true || (d == false && !canDrive))
+            if (forwardGear == true || (forwardGear == false && !canDrive))
 			{
 				gearbox.text = "N";
 			}
 
-			if (d == true && canDrive)
+			if (forwardGear == true && canDrive)
 			{
 				gearbox.text = "F";
 			}
 
-			if (d == false && canDrive)
+			if (forwardGear == false && canDrive)
 			{
 				gearbox.text = "B";
 			}
@@ -195,7 +195,7 @@ public class MotorcyclePhysicsWC : MonoBehaviour
                     FontWheel.brakeTorque += brakeTorque;
                 }
 
-                if (d == false)//BACKWARD
+                if (forwardGear == false)//BACKWARD
 				{
 					if (Input.GetKey(KeyCode.W))
 					{
@@ -224,7 +224,7 @@ public class MotorcyclePhysicsWC : MonoBehaviour
 
 				}
 
-				if (Input.GetKey(KeyCode.W) && d == true)//FORWARD
+				if (Input.GetKey(KeyCode.W) && forwardGear == true)//FORWARD
 				{
 					gassing = true;
 
@@ -324,7 +324,7 @@ public class MotorcyclePhysicsWC : MonoBehaviour
 
                     if (FontWheel.steerAngle != 0)
                     {
-                        FontWheel.steerAngle = (maxSteeringAngle * 0);
+                        FontWheel.steerAngle = 0;
                     }
                 }
 
